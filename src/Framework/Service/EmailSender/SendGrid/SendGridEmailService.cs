@@ -1,0 +1,64 @@
+using System;
+using System.Linq;
+using System.Net.Mail;
+using System.Threading.Tasks;
+using GALREVAN.EmailService.Business;
+using GALREVAN.EmailService.Business.Configs;
+using SendGrid;
+using SendGrid.Helpers.Mail;
+
+namespace GALREVAN.Framework.Service.EmailSender.SendGrid
+{
+    public class SendGridEmailService : BaseEmailSenderService, IEmailService
+    {
+        private readonly SendGridEmailSettings _sendGridEmailSettings;
+
+        public SendGridEmailService(SendGridEmailSettings sendGridEmailSettings, EmailSettings emailSetting, EmailServiceSettings emailServiceSettings, IEmailSettingResolver emailSettingResolver) : base(emailSetting, emailServiceSettings, emailSettingResolver)
+        {
+            _sendGridEmailSettings = sendGridEmailSettings;
+        }
+
+        public override async Task<bool> SendEmail(EmailSettings emailSetting,string sender, string recipients, string ccRecipients, string bccRecipients, string subject, string body, Attachment[] attachments)
+        {
+           
+            // A missing key ends the call before any client is built, so callers see false rather
+            // than an exception.
+            var apiKey = _sendGridEmailSettings.SendGridEmailServiceAPIKey;
+            if (string.IsNullOrEmpty(apiKey)) {
+               return false;
+            }
+            // Sender fallback order: explicit argument, then the provider settings, then the
+            // passed-in settings.
+            if (string.IsNullOrEmpty(sender))
+            {
+                sender = _sendGridEmailSettings.Sender;
+            }
+            if (string.IsNullOrEmpty(sender))
+            {
+                sender = emailSetting.Sender;
+            }
+
+            if (string.IsNullOrEmpty(apiKey))
+            {
+                return false;
+            }
+
+            var client = new SendGridClient(apiKey);
+            // The display name always comes from the passed-in settings, even when the address
+            // came from elsewhere.
+            var from = new EmailAddress(sender, emailSetting.Name);
+            var toEmail = new EmailAddress(recipients);
+            // The body is passed as both plain-text and HTML content; attachments, cc and bcc
+            // recipients are not added to the message.
+            var msg = MailHelper.CreateSingleEmail(from, toEmail, subject, body, body);
+            var _response = await client.SendEmailAsync(msg);
+            // Only the HTTP status is reported; the response body is discarded.
+            return _response.IsSuccessStatusCode;
+           
+        }
+
+       
+    }
+
+
+}

@@ -1,0 +1,17 @@
+using GALREVAN.EmailService.Business.Configs;
+using System.ComponentModel.DataAnnotations;
+
+namespace GALREVAN.Framework.Service.EmailSender.SendGrid
+{
+    /// <summary>
+    /// Configuration Class for SendGrid
+    /// </summary>
+    public class SendGridEmailSettings : EmailSettings
+    {
+        /// <summary>
+        /// Read from the "EmailSettings" section; when empty, sending returns false without
+        /// contacting the service.
+        /// </summary>
+        public string SendGridEmailServiceAPIKey { get; set; }
+    }
+}
