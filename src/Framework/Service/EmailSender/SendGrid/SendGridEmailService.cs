@@ -18,7 +18,7 @@ namespace GALREVAN.Framework.Service.EmailSender.SendGrid
             _sendGridEmailSettings = sendGridEmailSettings;
         }
 
-        public override async Task<bool> SendEmail(EmailSettings emailSetting,string sender, string recipients, string ccRecipients, string bccRecipients, string subject, string body, Attachment[] attachments)
+        public override async Task<bool> SendEmail(EmailSettings emailSetting,string sender, string recipients, string ccRecipients, string bccRecipients, string subject, string body, System.Net.Mail.Attachment[] attachments)
         {
            
             // A missing key ends the call before any client is built, so callers see false rather
