@@ -26,6 +26,7 @@ namespace GALREVAN.EmailService
             // the API key sits beside the base sender fields in configuration.
             var sendGridEmailSettings = configuration.GetSection("EmailSettings").Get<SendGridEmailSettings>();
             services.AddSingleton(typeof(SendGridEmailSettings), sendGridEmailSettings);
+            services.TryAddSingleton<IEmailSettingResolver, EmailSettingResolver>();
             // Singleton, so the settings captured at startup are used for the life of the
             // container.
             services.AddSingleton<IEmailService, SendGridEmailService>();
