@@ -43,7 +43,7 @@ namespace GALREVAN.EmailProvider.SendGrid
             {
                 return false;
             }
-            var client = new global::SendGrid.SendGridClient(key);
+            var client = new global::SendGrid.SendGridClient(key, _sendGridEmailSettings.SendGridEmailServiceHost);
 
             var from = new global::SendGrid.Helpers.Mail.EmailAddress(sender, emailSetting.Name);
             var to = new global::SendGrid.Helpers.Mail.EmailAddress(recipients);

@@ -8,5 +8,10 @@ namespace GALREVAN.EmailProvider.SendGrid.Configs
     public class SendGridEmailSettings : EmailSettings
     {
         public string? SendGridEmailServiceAPIKey { get; set; }
+
+        /// <summary>
+        /// Base URL of the SendGrid API; SendGrid's own host when unset.
+        /// </summary>
+        public string? SendGridEmailServiceHost { get; set; }
     }
 }

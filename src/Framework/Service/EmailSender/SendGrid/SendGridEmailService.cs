@@ -43,7 +43,7 @@ namespace GALREVAN.Framework.Service.EmailSender.SendGrid
                 return false;
             }
 
-            var client = new SendGridClient(apiKey);
+            var client = new SendGridClient(apiKey, _sendGridEmailSettings.SendGridEmailServiceHost);
             // The display name always comes from the passed-in settings, even when the address
             // came from elsewhere.
             var from = new EmailAddress(sender, emailSetting.Name);

@@ -13,5 +13,10 @@ namespace GALREVAN.Framework.Service.EmailSender.SendGrid
         /// contacting the service.
         /// </summary>
         public string SendGridEmailServiceAPIKey { get; set; }
+
+        /// <summary>
+        /// Base URL of the SendGrid API; SendGrid's own host when unset.
+        /// </summary>
+        public string? SendGridEmailServiceHost { get; set; }
     }
 }
