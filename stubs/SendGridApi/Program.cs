@@ -25,7 +25,7 @@ app.MapPost("/v3/mail/send", async (HttpRequest request) =>
     var from = (string?)mail?["from"]?["email"];
     var personalizations = (mail?["personalizations"] as JsonArray ?? []).ToList();
     var to = personalizations.SelectMany(p => p?["to"] as JsonArray ?? []).Select(a => (string?)a?["email"]).ToList();
-    if (to.Count == 0 || !new[] { from }.Concat(to).All(address => address?.Contains('@') == true))
+    if (to.Count == 0 || !new[] { from }.Concat(to).All(address => address?.Count(c => c == '@') == 1))
     {
         return Results.BadRequest();
     }

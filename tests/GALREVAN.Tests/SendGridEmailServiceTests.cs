@@ -81,6 +81,23 @@ namespace GALREVAN.Tests
             Assert.Equal("bob@example.com", (string?)mail["personalizations"]![0]!["to"]![0]!["email"]);
             Assert.Equal("Hello", (string?)mail["personalizations"]![0]!["subject"]);
             Assert.Equal("Hi Bob", (string?)mail["content"]![0]!["value"]);
+            Assert.Null(mail["personalizations"]![0]!["cc"]);
+        }
+
+        [Theory, InlineData("EmailProvider"), InlineData("EmailService")]
+        public async Task EveryRecipientCcBccAndAttachmentGoesOut(string registration)
+        {
+            using var attachment = new System.Net.Mail.Attachment(new MemoryStream("note"u8.ToArray()), "note.txt", "text/plain");
+            var mail = (await SendToListener(HttpStatusCode.Accepted, host => Register(registration, host).GetRequiredService<IEmailService>().SendEmail(
+                new EmailSettings(), "", "bob@example.com, carol@example.com", "dave@example.com", "erin@example.com;frank@example.com", "Hello", "Hi", [attachment]))).Mail;
+            string?[] Emails(string field) => mail["personalizations"]![0]![field]!.AsArray().Select(address => (string?)address!["email"]).ToArray();
+
+            Assert.Equal(["bob@example.com", "carol@example.com"], Emails("to"));
+            Assert.Equal(["dave@example.com"], Emails("cc"));
+            Assert.Equal(["erin@example.com", "frank@example.com"], Emails("bcc"));
+            Assert.Equal("note.txt", (string?)mail["attachments"]![0]!["filename"]);
+            Assert.Equal("text/plain", (string?)mail["attachments"]![0]!["type"]);
+            Assert.Equal("bm90ZQ==", (string?)mail["attachments"]![0]!["content"]);
         }
 
         [Theory, InlineData("EmailProvider"), InlineData("EmailService")]

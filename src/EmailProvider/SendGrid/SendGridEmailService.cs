@@ -46,10 +46,21 @@ namespace GALREVAN.EmailProvider.SendGrid
             var client = new global::SendGrid.SendGridClient(key, _sendGridEmailSettings.SendGridEmailServiceHost);
 
             var from = new global::SendGrid.Helpers.Mail.EmailAddress(sender, emailSetting.Name);
-            var to = new global::SendGrid.Helpers.Mail.EmailAddress(recipients);
+            // Addresses are separated by commas or semicolons.
+            List<global::SendGrid.Helpers.Mail.EmailAddress> Addresses(string addresses) =>
+                addresses.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Select(address => new global::SendGrid.Helpers.Mail.EmailAddress(address)).ToList();
+            var to = Addresses(recipients);
 
-            // The same body goes out as both the plain-text and the HTML content.
-            var sgMessage = MailHelper.CreateSingleEmail(from, to, subject, body, body);
+            // The same body goes out as both the plain-text and the HTML content, in one message to
+            // all recipients; with no address, SendGrid rejects the string as it is.
+            var sgMessage = MailHelper.CreateSingleEmail(from, to.FirstOrDefault() ?? new global::SendGrid.Helpers.Mail.EmailAddress(recipients), subject, body, body);
+            to.Skip(1).ToList().ForEach(address => sgMessage.AddTo(address));
+            Addresses(ccRecipients).ForEach(cc => sgMessage.AddCc(cc));
+            Addresses(bccRecipients).ForEach(bcc => sgMessage.AddBcc(bcc));
+            foreach (var attachment in attachments)
+            {
+                await sgMessage.AddAttachmentAsync(attachment.Name, attachment.ContentStream, attachment.ContentType.MediaType);
+            }
             var result = await client.SendEmailAsync(sgMessage);
             // Any non-2xx response from SendGrid yields false.
             return result.IsSuccessStatusCode;
