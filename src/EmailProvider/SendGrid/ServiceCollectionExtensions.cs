@@ -17,8 +17,8 @@ namespace GALREVAN.EmailProvider.SendGrid
             var emailSetting = configuration.GetSection("EmailSettings").Get<EmailSettings>();
             // A missing section binds to null and is registered as such.
             services.AddSingleton(typeof(EmailSettings), emailSetting);
-            var emailService = configuration.GetSection("EmailServiceSettings").Get<EmailServiceSettings>();
-            services.AddSingleton(typeof(EmailServiceSettings), emailService);
+            var emailServiceSettings = configuration.GetSection("EmailServiceSettings").Get<EmailServiceSettings>();
+            services.AddSingleton(typeof(EmailServiceSettings), emailServiceSettings);
             var sendGridEmailSettings = configuration.GetSection("EmailSettings").Get<SendGridEmailSettings>();
             services.AddSingleton(typeof(SendGridEmailSettings), sendGridEmailSettings);
             services.AddSingleton<IEmailSettingResolver, EmailSettingResolver>();

@@ -61,9 +61,9 @@ namespace GALREVAN.Framework.Service.EmailSender.SendGrid
             {
                 await msg.AddAttachmentAsync(attachment.Name, attachment.ContentStream, attachment.ContentType.MediaType);
             }
-            var _response = await client.SendEmailAsync(msg);
+            var response = await client.SendEmailAsync(msg);
             // Only the HTTP status is reported; the response body is discarded.
-            return _response.IsSuccessStatusCode;
+            return response.IsSuccessStatusCode;
            
         }
 
