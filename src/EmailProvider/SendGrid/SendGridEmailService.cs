@@ -45,15 +45,15 @@ namespace GALREVAN.EmailProvider.SendGrid
             }
             var client = new global::SendGrid.SendGridClient(key, _sendGridEmailSettings.SendGridEmailServiceHost);
 
-            var from = new global::SendGrid.Helpers.Mail.EmailAddress(sender, emailSetting.Name);
+            var from = new EmailAddress(sender, emailSetting.Name);
             // Addresses are separated by commas or semicolons.
-            List<global::SendGrid.Helpers.Mail.EmailAddress> Addresses(string addresses) =>
-                addresses.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Select(address => new global::SendGrid.Helpers.Mail.EmailAddress(address)).ToList();
+            List<EmailAddress> Addresses(string addresses) =>
+                addresses.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Select(address => new EmailAddress(address)).ToList();
             var to = Addresses(recipients);
 
             // The same body goes out as both the plain-text and the HTML content, in one message to
             // all recipients; with no address, SendGrid rejects the string as it is.
-            var sgMessage = MailHelper.CreateSingleEmail(from, to.FirstOrDefault() ?? new global::SendGrid.Helpers.Mail.EmailAddress(recipients), subject, body, body);
+            var sgMessage = MailHelper.CreateSingleEmail(from, to.FirstOrDefault() ?? new EmailAddress(recipients), subject, body, body);
             to.Skip(1).ToList().ForEach(address => sgMessage.AddTo(address));
             Addresses(ccRecipients).ForEach(cc => sgMessage.AddCc(cc));
             Addresses(bccRecipients).ForEach(bcc => sgMessage.AddBcc(bcc));
