@@ -46,13 +46,22 @@ namespace GALREVAN.EmailProvider.SendGrid
             var client = new global::SendGrid.SendGridClient(key, _sendGridEmailSettings.SendGridEmailServiceHost);
 
             var from = new EmailAddress(sender, emailSetting.Name);
-            // Addresses are separated by commas or semicolons.
+            var sgMessage = await CreateMessage(from, recipients, ccRecipients, bccRecipients, subject, body, attachments);
+            var result = await client.SendEmailAsync(sgMessage);
+            // Any non-2xx response from SendGrid yields false.
+            return result.IsSuccessStatusCode;
+        }
+
+        /// <summary>
+        /// One message to all recipients, cc and bcc, separated by commas or semicolons; the same body
+        /// goes out as both the plain-text and the HTML content. With no address, SendGrid rejects
+        /// the recipients string as it is.
+        /// </summary>
+        internal static async Task<SendGridMessage> CreateMessage(EmailAddress from, string recipients, string ccRecipients, string bccRecipients, string subject, string body, System.Net.Mail.Attachment[] attachments)
+        {
             List<EmailAddress> Addresses(string addresses) =>
                 addresses.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Select(address => new EmailAddress(address)).ToList();
             var to = Addresses(recipients);
-
-            // The same body goes out as both the plain-text and the HTML content, in one message to
-            // all recipients; with no address, SendGrid rejects the string as it is.
             var sgMessage = MailHelper.CreateSingleEmail(from, to.FirstOrDefault() ?? new EmailAddress(recipients), subject, body, body);
             to.Skip(1).ToList().ForEach(address => sgMessage.AddTo(address));
             Addresses(ccRecipients).ForEach(cc => sgMessage.AddCc(cc));
@@ -61,9 +70,7 @@ namespace GALREVAN.EmailProvider.SendGrid
             {
                 await sgMessage.AddAttachmentAsync(attachment.Name, attachment.ContentStream, attachment.ContentType.MediaType);
             }
-            var result = await client.SendEmailAsync(sgMessage);
-            // Any non-2xx response from SendGrid yields false.
-            return result.IsSuccessStatusCode;
+            return sgMessage;
         }
     }
 }

@@ -47,20 +47,7 @@ namespace GALREVAN.Framework.Service.EmailSender.SendGrid
             // The display name always comes from the passed-in settings, even when the address
             // came from elsewhere.
             var from = new EmailAddress(sender, emailSetting.Name);
-            // Addresses are separated by commas or semicolons.
-            List<EmailAddress> Addresses(string addresses) =>
-                addresses.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Select(address => new EmailAddress(address)).ToList();
-            var toEmail = Addresses(recipients);
-            // The body is passed as both plain-text and HTML content, in one message to all
-            // recipients; with no address, SendGrid rejects the string as it is.
-            var msg = MailHelper.CreateSingleEmail(from, toEmail.FirstOrDefault() ?? new EmailAddress(recipients), subject, body, body);
-            toEmail.Skip(1).ToList().ForEach(address => msg.AddTo(address));
-            Addresses(ccRecipients).ForEach(cc => msg.AddCc(cc));
-            Addresses(bccRecipients).ForEach(bcc => msg.AddBcc(bcc));
-            foreach (var attachment in attachments)
-            {
-                await msg.AddAttachmentAsync(attachment.Name, attachment.ContentStream, attachment.ContentType.MediaType);
-            }
+            var msg = await EmailProvider.SendGrid.SendGridEmailService.CreateMessage(from, recipients, ccRecipients, bccRecipients, subject, body, attachments);
             var response = await client.SendEmailAsync(msg);
             // Only the HTTP status is reported; the response body is discarded.
             return response.IsSuccessStatusCode;
